@@ -1,0 +1,12 @@
+// Stand-in for the GeneXus runtime's procedure base class.
+using GeneXus.Application;
+namespace GeneXus.Procedure {
+	public abstract class GXProcedure
+	{
+		protected IGxContext context;
+		protected bool IsMain;
+		public abstract void initialize( );
+		// A procedure run from the command line ends when Main returns.
+		protected void exitApplication( ) { }
+	}
+}
