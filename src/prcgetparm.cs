@@ -15,17 +15,15 @@ namespace GeneXus.Programs {
 
 		public void execute( string aP0_ParmNombre , out string aP1_ParmValor )
 		{
-			this.AV8ParmNombre = aP0_ParmNombre;
-			this.AV9ParmValor = "" ;
+			aP1_ParmValor = "";
 			initialize();
 			/* Using cursor P00012 */
-			pr_default.execute(0, new Object[] {AV8ParmNombre});
+			pr_default.execute(0, new Object[] {aP0_ParmNombre});
 			if ( pr_default.getStatus(0) != 101 )
 			{
-				AV9ParmValor = P00012_A2ParmValor[0];
+				aP1_ParmValor = P00012_A2ParmValor[0];
 			}
 			pr_default.close(0);
-			aP1_ParmValor=this.AV9ParmValor;
 		}
 
 		public override void initialize( )
@@ -40,8 +38,6 @@ namespace GeneXus.Programs {
 			);
 		}
 
-		private string AV8ParmNombre ;
-		private string AV9ParmValor ;
 		private IDataStoreProvider pr_default ;
 		private string[] P00012_A2ParmValor ;
 	}

@@ -19,7 +19,6 @@ namespace GeneXus.Programs {
 			/* Using cursor P00022 */
 			pr_default.execute(0, new Object[] {aP0_ParmNombre, aP1_ParmValor});
 			pr_default.close(0);
-			// A parameter already there is updated.
 			if ( (pr_default.getStatus(0) == 1) )
 			{
 				/* Using cursor P00023 */

@@ -25,7 +25,6 @@ public class ImportTests
 
 	static void Issuers( string a, string b, string bChanged ) => File.WriteAllText( "issuers.txt", $"0;X;2000-01-01;x;2000-12-31\n1;{a};2005-01-01;a;2010-01-01\n2;{b};2005-01-01;b;{bChanged}" );
 
-	// The issuers' tax numbers and names, then the stored import date.
 	static string Stored( )
 	{
 		using var db = new SqliteConnection( Environment.GetEnvironmentVariable( "GX_CONNECTION" ) );

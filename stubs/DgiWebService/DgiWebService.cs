@@ -1,7 +1,5 @@
-// Stand-in for the tax office's e-invoice query web service: answers ConsultaRUCEmisores with the
-// issuers of a data file (tax number;name;start date;mail;date last changed) changed on or after
-// the request's filter date.
-// Usage: DgiWebService http://127.0.0.1:8089/ emisores.txt
+// Stand-in for the tax office's query web service: answers ConsultaRUCEmisores with the issuers of
+// a file (tax number;name;start date;mail;date last changed) changed since the filter date.
 using System;
 using System.IO;
 using System.Linq;

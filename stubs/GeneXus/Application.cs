@@ -22,14 +22,12 @@ namespace GeneXus.Application {
 		public LocalUtil localUtil { get; } = new LocalUtil();
 		public short Gx_err { get; set; }
 		public IGxDataStore GetDataStore( string name ) => DataStores[name];
-		// Themes style web pages; a batch procedure has none.
 		public void SetDefaultTheme( string theme ) { }
 		public void SetSubmitInitialConfig( IGxContext caller )
 		{
 			foreach ( var ds in DataStores )
 				ds.Value.connectionString = ((GxContext)caller).DataStores[ds.Key].connectionString;
 		}
-		// No message catalogue: the id is the text.
 		public string GetMessage( string id, string language ) => id;
 		public void CommitDataStores( string name )
 		{
@@ -45,7 +43,7 @@ namespace GeneXus.Application {
 
 	public class LocalUtil
 	{
-		// The date format code is the index of the order of year, month and day.
+		// A date format code picks the order of year, month and day.
 		static readonly string[] Orders = { "MDY", "DMY", "YMD" };
 
 		public DateTime YMDToD( int y, int m, int d ) => new DateTime( y, m, d );

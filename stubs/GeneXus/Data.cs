@@ -161,7 +161,6 @@ namespace GeneXus.Data.NTier.ADO {
 	public class ForEachCursor : Cursor
 	{
 		public ForEachCursor( CursorDef def ) : base( def ) { }
-		// Reads the first row into the buffers.
 		public override void execute( IDataStoreHelper helper, int cursor, Object[] buf )
 		{
 			using ( reader = command.ExecuteReader() )

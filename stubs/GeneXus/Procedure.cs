@@ -6,7 +6,6 @@ namespace GeneXus.Procedure {
 		protected IGxContext context;
 		protected bool IsMain;
 		public abstract void initialize( );
-		// A procedure run from the command line ends when Main returns.
 		protected void exitApplication( ) { }
 	}
 }
