@@ -122,7 +122,7 @@ namespace GeneXus.Programs {
 				// the next run asks from the same date again. It writes today's date with the same
 				// format code used to read it back, so the two round-trip.
 				new prcsetparm(context ).execute(  "FECHAIMPORTACIONEMISORES",  context.localUtil.DToC( Gx_date, 2, "/")) ;
-				AV24GXV1 = (int)(AV24GXV1+1);
+				AV24GXV1 = AV24GXV1+1;
 			}
 			this.cleanup();
 		}
@@ -151,7 +151,7 @@ namespace GeneXus.Programs {
 			GXt_char1 = "";
 			AV14FechaImportacion = DateTime.MinValue;
 			AV10WS_eFactura_ConsultasConsultaRUCEmisores = new SdtWS_eFactura_ConsultasConsultaRUCEmisores(context);
-			GXt_dtime2 = (DateTime)(DateTime.MinValue);
+			GXt_dtime2 = DateTime.MinValue;
 			AV15WS_EfacturaData = new SdtWS_eFacturaData(context);
 			AV12WS_EfacturaDataResult = new SdtWS_eFacturaData(context);
 			AV17errormsg = "";
