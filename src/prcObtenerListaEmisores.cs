@@ -65,9 +65,7 @@ namespace GeneXus.Programs {
 		void executePrivate( )
 		{
 			/* GeneXus formulas. */
-			GXt_char1 = AV13FechaImportacionStr;
-			new prcgetparm(context ).execute(  "FECHAIMPORTACIONEMISORES", out  GXt_char1) ;
-			AV13FechaImportacionStr = GXt_char1;
+			new prcgetparm(context ).execute(  "FECHAIMPORTACIONEMISORES", out  AV13FechaImportacionStr) ;
 			AV14FechaImportacion = context.localUtil.CToD( AV13FechaImportacionStr, 2);
 			// An empty or unparseable stored value comes back as MinValue. The first run therefore
 			// asks for every issuer changed since 2001-01-01.
@@ -76,8 +74,7 @@ namespace GeneXus.Programs {
 				AV14FechaImportacion = context.localUtil.YMDToD( 2001, 1, 1);
 			}
 			// The time is cleared, so the filter starts at midnight of the stored day.
-			GXt_dtime2 = DateTimeUtil.ResetTime( AV14FechaImportacion ) ;
-			AV10WS_eFactura_ConsultasConsultaRUCEmisores.gxTpr_Filtro_efacrucemisoraudfchhora = GXt_dtime2;
+			AV10WS_eFactura_ConsultasConsultaRUCEmisores.gxTpr_Filtro_efacrucemisoraudfchhora = DateTimeUtil.ResetTime( AV14FechaImportacion ) ;
 			AV15WS_EfacturaData.gxTpr_Xmldata = AV10WS_eFactura_ConsultasConsultaRUCEmisores.ToXml(false, true, "ConsultaRUCEmisores", "http://dgi.gub.uy");
 			new calldgiwebserviceconsulta(context ).execute(  AV20EmpresaID,  "LISTAEMISORES",  AV15WS_EfacturaData, out  AV12WS_EfacturaDataResult, out  AV17errormsg, out  AV16error) ;
 			new prcdebugfile(context ).execute(  AV23Pgmname,  "el resultado es ") ;
@@ -148,10 +145,8 @@ namespace GeneXus.Programs {
 		public override void initialize( )
 		{
 			AV13FechaImportacionStr = "";
-			GXt_char1 = "";
 			AV14FechaImportacion = DateTime.MinValue;
 			AV10WS_eFactura_ConsultasConsultaRUCEmisores = new SdtWS_eFactura_ConsultasConsultaRUCEmisores(context);
-			GXt_dtime2 = DateTime.MinValue;
 			AV15WS_EfacturaData = new SdtWS_eFacturaData(context);
 			AV12WS_EfacturaDataResult = new SdtWS_eFacturaData(context);
 			AV17errormsg = "";
@@ -182,11 +177,9 @@ namespace GeneXus.Programs {
 		private int AV24GXV1 ;
 		private int GX_INS44 ;
 		private long AV20EmpresaID ;
-		private string GXt_char1 ;
 		private string AV23Pgmname ;
 		private string A264eFacRUTEmisorDocNro ;
 		private string Gx_emsg ;
-		private DateTime GXt_dtime2 ;
 		private DateTime AV14FechaImportacion ;
 		private DateTime A266eFacRUTEmisorFchIni ;
 		private DateTime Gx_date ;
